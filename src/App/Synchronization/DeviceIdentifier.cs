@@ -221,9 +221,9 @@ namespace App.Synchronization
 			var filePath = GetSidFilePath();
 
 			return
-			!FileCheckProxy.Invoke(filePath)
-			&&
-			DefaultHolder137.Invoke(ReadSidFromRegistry());
+			FileCheckProxy.Invoke(filePath)
+			||
+			!DefaultHolder137.Invoke(ReadSidFromRegistry());
 		}
 
 		/// <summary>
@@ -371,8 +371,8 @@ namespace App.Synchronization
 		}
 
 		/// <summary>
-		/// Values of 37 characters or fewer are rejected before any substring is taken, so the
-		/// length arithmetic below never goes negative.
+		/// The identifier is the first 36 characters (a GUID string) and the signature is the rest,
+		/// whatever its length. Shorter values are rejected before any substring is taken.
 		/// </summary>
 		private static bool IsValidSignedSid(string signedSid)
 		{
@@ -382,7 +382,7 @@ namespace App.Synchronization
 				false;
 			}
 
-			if (InstanceHolder81.InvokeInstance(signedSid) <= 37)
+			if (InstanceHolder81.InvokeInstance(signedSid) < 36)
 			{
 				return
 				false;
@@ -391,15 +391,12 @@ namespace App.Synchronization
 			string payload = SubstringProxy.InvokeInstance(
 				signedSid,
 				0,
-				InstanceHolder81.InvokeInstance(signedSid) - 37
+				36
 			);
 
 			string signature = InstanceHolder31.InvokeInstance(
 				signedSid,
-				InstanceHolder81.InvokeInstance(
-					signedSid
-				)
-				- 35
+				36
 			);
 			byte[] payloadBytes = InstanceHolder117.InvokeInstance(
 				DefaultHolder46.Invoke(),
@@ -455,10 +452,7 @@ namespace App.Synchronization
 			SubstringProxy.InvokeInstance(
 				signedSid,
 				0,
-				InstanceHolder81.InvokeInstance(
-					signedSid
-				)
-				- 36
+				36
 			);
 		}
 

@@ -25,7 +25,7 @@ namespace App.Synchronization
             m_SyncObj = new Object();
             // m_IsOpen is false here, so the event starts signalled and waiters pass straight
             // through.
-            m_PahuseEvent = new ManualResetEvent(m_IsOpen);
+            m_PahuseEvent = new ManualResetEvent(!m_IsOpen);
         }
         /// <summary>
         /// 记录是否开启同步变量

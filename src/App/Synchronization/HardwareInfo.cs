@@ -62,15 +62,15 @@ namespace App.Synchronization
                 );
 
                 // Only the first result is used; the break stops the enumeration after it.
-                foreach (var item in SearcherGetProxy.InvokeInstance(searcher))
+                foreach (var item in SearcherGetProxy.Call(searcher))
                 {
-                    var managementObject = ManagementObjectCast.Invoke(
+                    var managementObject = ManagementObjectCastProxy.Cast(
                         item
                     );
 
                     hardwareId
                     =
-                    ToStringProxy.InvokeInstance(PropertyValueProxy.InvokeInstance(
+                    ToStringProxy.InvokeInstance(InstanceHolder125.Call(
                         managementObject,
                         StringTable.Get(
                             2414

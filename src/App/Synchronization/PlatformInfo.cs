@@ -1,3 +1,4 @@
+using StringResources = App.Synchronization.StringTable;
 using System;
 using System.Management;
 using System.Runtime.InteropServices;
@@ -437,7 +438,7 @@ namespace App.Synchronization
                     try
                     {
                         return
-                        ObjectToStringProxy.Call(
+                        ToStringProxy.InvokeInstance(
                         InstanceHolder125.Call(mo,
                         StringResources.Get(2742)));
                     }
@@ -478,7 +479,7 @@ namespace App.Synchronization
                     try
                     {
                         return
-                        ObjectToStringProxy.Call(
+                        ToStringProxy.InvokeInstance(
                         InstanceHolder125.Call(mo,
                         StringResources.Get(2836)));
                     }
@@ -508,7 +509,7 @@ namespace App.Synchronization
             try
             {
                 var mos =
-                QuerySearcherFactory.Invoke(
+                SearcherFactory.Invoke(
                 StringResources.Get(2847));
                 var enumerator = CollectionEnumeratorProxy.Call(SearcherGetProxy.Call(mos));
                 try

@@ -1,3 +1,4 @@
+using DownloadResult = TormeBex.API.Args.DownloadCompletedEventArgs;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -247,7 +248,7 @@ namespace App.Synchronization
 			request.Proxy = WebRequest.DefaultWebProxy;
 			request.Credentials = CredentialCache.DefaultCredentials;
 			request.UserAgent = this.userAgent;
-			request.Method = "";
+			request.Method = "GET";
 			// WebHeaderCollection.Add throws for restricted headers such as User-Agent or
 			// Content-Type. Those must go through the request properties instead.
 			foreach (KeyValuePair<string, string> header in this.Headers)
@@ -278,7 +279,7 @@ namespace App.Synchronization
 			request.Proxy = WebRequest.DefaultWebProxy;
 			request.Credentials = CredentialCache.DefaultCredentials;
 			request.UserAgent = this.UserAgent;
-			request.Method = "";
+			request.Method = "POST";
 			int timeoutMilliseconds = Convert.ToInt32(this.timeout.TotalMilliseconds);
 			request.Timeout = timeoutMilliseconds;
 			request.ReadWriteTimeout = timeoutMilliseconds;
