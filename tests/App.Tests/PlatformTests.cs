@@ -38,7 +38,7 @@ namespace App.Tests
         }
 
         /// <summary>
-        /// Writes one object a call of (query key, property key, value).
+        /// Writes the data file: one object for each (query key, property key, value).
         /// </summary>
         private void Answer(params Tuple<int, int, string>[] objects)
         {
@@ -49,7 +49,7 @@ namespace App.Tests
             }));
         }
 
-        private static Tuple<int, int, string> Object(int query, int property, string value)
+        private static Tuple<int, int, string> WmiObject(int query, int property, string value)
         {
             return Tuple.Create(query, property, value);
         }
@@ -57,7 +57,7 @@ namespace App.Tests
         [Fact]
         public void EachKnownKindHasItsOwnLabelAndOtherKindsGetTheHardwareIdentifier()
         {
-            Answer(Object(2331, 2414, "board-7"));
+            Answer(WmiObject(2331, 2414, "board-7"));
             var kinds = Enum.GetValues(typeof(PlatformKind)).Cast<PlatformKind>().ToList();
 
             var labels = kinds.Select(HardwareInfo.GetPlatformLabel).ToList();
@@ -72,8 +72,8 @@ namespace App.Tests
         public void HardwareIdentifierTakesTheFirstQueryAnswerCleaned()
         {
             Answer(
-                Object(2331, 2414, "  ab" + StringTable.Get(2429) + "cd" + StringTable.Get(1569) + "ef  "),
-                Object(2331, 2414, "second"));
+                WmiObject(2331, 2414, "  ab" + StringTable.Get(2429) + "cd" + StringTable.Get(1569) + "ef  "),
+                WmiObject(2331, 2414, "second"));
 
             Assert.Equal("abcdef", HardwareInfo.GetHardwareIdentifier());
         }
@@ -95,12 +95,12 @@ namespace App.Tests
         [Fact]
         public void GpuVendorTakesTheFirstMatchingPatternAndKeepsItsAnswer()
         {
-            Answer(Object(2767, 2836, "Card " + StringTable.Get(2607) + " " + StringTable.Get(2588)));
+            Answer(WmiObject(2767, 2836, "Card " + StringTable.Get(2607) + " " + StringTable.Get(2588)));
 
             Assert.Equal((GraphicsVendor)NumericConstants.Get(1016), PlatformInfo.GpuVendor);
             Assert.Equal((int)PlatformInfo.GpuVendor > NumericConstants.Get(1044), PlatformInfo.IsGpuVendorKnown);
 
-            Answer(Object(2767, 2836, "Card " + StringTable.Get(2641)));
+            Answer(WmiObject(2767, 2836, "Card " + StringTable.Get(2641)));
             Assert.Equal((GraphicsVendor)NumericConstants.Get(1016), PlatformInfo.GpuVendor);
             ResetGpuVendor();
             Assert.Equal((GraphicsVendor)NumericConstants.Get(1028), PlatformInfo.GpuVendor);
@@ -109,7 +109,7 @@ namespace App.Tests
         [Fact]
         public void GpuVendorTellsAnUnmatchedDescriptionFromAMissingAdapter()
         {
-            Answer(Object(2767, 2836, "plain card"));
+            Answer(WmiObject(2767, 2836, "plain card"));
             Assert.Equal((GraphicsVendor)NumericConstants.Get(1032), PlatformInfo.GpuVendor);
 
             ResetGpuVendor();
@@ -121,10 +121,10 @@ namespace App.Tests
         public void AdapterPropertiesComeFromTheFirstObjectThatHasThem()
         {
             Answer(
-                Object(2767, 1, "no description here"),
-                Object(2767, 2836, "Second card"),
-                Object(2693, 2742, "1.2.3"),
-                Object(2693, 2742, "4.5.6"));
+                WmiObject(2767, 1, "no description here"),
+                WmiObject(2767, 2836, "Second card"),
+                WmiObject(2693, 2742, "1.2.3"),
+                WmiObject(2693, 2742, "4.5.6"));
 
             Assert.Equal("Second card", PlatformInfo.GetAdapterDescription());
             Assert.Equal("1.2.3", PlatformInfo.GetAdapterDriverVersion());
@@ -138,9 +138,9 @@ namespace App.Tests
         public void TotalVideoMemoryAddsEveryConvertibleValue()
         {
             Answer(
-                Object(2847, 2930, "1073741824"),
-                Object(2847, 2930, "not a number"),
-                Object(2847, 2930, "536870912"));
+                WmiObject(2847, 2930, "1073741824"),
+                WmiObject(2847, 2930, "not a number"),
+                WmiObject(2847, 2930, "536870912"));
 
             Assert.Equal((ulong)NumericConstants.Get(1048) + 1610612736UL, PlatformInfo.GetTotalVideoMemory());
         }
