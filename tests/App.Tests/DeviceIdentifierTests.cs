@@ -42,15 +42,20 @@ namespace App.Tests
             {
                 Registry.CurrentUser.CreateSubKey(KeyPath).SetValue(ValueName, savedValue, RegistryValueKind.Binary);
             }
-            Resolve();
+            ClearCache();
         }
 
         /// <summary>
         /// Clears the process cache, so the next read resolves as a new process would.
         /// </summary>
-        private static string Resolve()
+        private static void ClearCache()
         {
             typeof(DeviceIdentifier).GetField("cachedSid", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "");
+        }
+
+        private static string Resolve()
+        {
+            ClearCache();
             return DeviceIdentifier.DeviceSid;
         }
 
