@@ -9,7 +9,7 @@ using System.IO;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private readonly string queryString;
 
@@ -50,6 +50,10 @@ namespace System.Management
                 }
             }
             return new ManagementObjectCollection(objects);
+        }
+
+        public void Dispose()
+        {
         }
     }
 

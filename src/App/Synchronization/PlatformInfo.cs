@@ -425,11 +425,12 @@ namespace App.Synchronization
             // Returns the named property of the first adapter whose read succeeds. Objects whose
             // read throws are skipped. Null comes back when none succeed or the query returns
             // nothing. Errors from the query itself reach the caller.
-            var mos = SearcherFactory.Invoke(
+            using var mos = SearcherFactory.Invoke(
             StringResources.Get(2672),
 
             StringResources.Get(2693));
-            var enumerator = CollectionEnumeratorProxy.Call(SearcherGetProxy.Call(mos));
+            using var results = SearcherGetProxy.Call(mos);
+            var enumerator = CollectionEnumeratorProxy.Call(results);
             try
             {
                 while (EnumeratorMoveNextProxy.Call(enumerator))
@@ -466,11 +467,12 @@ namespace App.Synchronization
         /// </summary>
         public static string GetAdapterDescription()
         {
-            var mos = SearcherFactory.Invoke(
+            using var mos = SearcherFactory.Invoke(
             StringResources.Get(2672),
 
             StringResources.Get(2767));
-            var enumerator = CollectionEnumeratorProxy.Call(SearcherGetProxy.Call(mos));
+            using var results = SearcherGetProxy.Call(mos);
+            var enumerator = CollectionEnumeratorProxy.Call(results);
             try
             {
                 while (EnumeratorMoveNextProxy.Call(enumerator))
@@ -508,10 +510,11 @@ namespace App.Synchronization
             NumericConstants.Get(1048);
             try
             {
-                var mos =
+                using var mos =
                 SearcherFactory.Invoke(
                 StringResources.Get(2847));
-                var enumerator = CollectionEnumeratorProxy.Call(SearcherGetProxy.Call(mos));
+                using var results = SearcherGetProxy.Call(mos);
+                var enumerator = CollectionEnumeratorProxy.Call(results);
                 try
                 {
                     while (EnumeratorMoveNextProxy.Call(enumerator))

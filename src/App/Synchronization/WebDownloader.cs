@@ -302,7 +302,17 @@ namespace App.Synchronization
 				Array.Copy(data, written, chunk, 0, chunkSize);
 				if (!this.isAborted)
 				{
-					requestStream.Write(chunk, 0, chunk.Length);
+					try
+					{
+						requestStream.Write(chunk, 0, chunk.Length);
+					}
+					catch
+					{
+						// A failed write leaves the body short, so the request is torn down as on
+						// abort.
+						request.Abort();
+						throw;
+					}
 					written += chunkSize;
 				}
 			}
