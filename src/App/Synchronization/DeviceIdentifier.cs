@@ -27,7 +27,7 @@ namespace App.Synchronization
 
 		private static readonly object syncRoot
 		=
-		DefaultHolder42.Invoke();
+		ObjectFactory.Invoke();
 
 		/// <summary>
 		/// The first read resolves under the lock, so concurrent callers cannot each create and
@@ -41,12 +41,12 @@ namespace App.Synchronization
 				bool lockTaken = false;
 				try
 				{
-					DefaultHolder40.Invoke(
+					MonitorEnterProxy.Invoke(
 						lockObject = syncRoot,
 						ref lockTaken
 					);
 
-					if (!DefaultHolder137.Invoke(cachedSid))
+					if (!IsNullOrEmptyProxy.Invoke(cachedSid))
 					{
 						return cachedSid;
 					}
@@ -85,10 +85,10 @@ namespace App.Synchronization
 				)
 			);
 
-			// A failed directory creation goes to DefaultHolder78 and is not rethrown, so the
+			// A failed directory creation is only traced and is not rethrown, so the
 			// returned path can point into a missing folder. Callers' own catch blocks absorb the
 			// resulting read or write failure.
-			if (!DefaultHolder88.Invoke(directoryPath))
+			if (!DirectoryCheckProxy.Invoke(directoryPath))
 			{
 				try
 				{
@@ -96,7 +96,7 @@ namespace App.Synchronization
 				}
 				catch
 				{
-					DefaultHolder78.Invoke(
+					TraceWriteLineProxy.Invoke(
 						StringTable.Get(
 							1903
 						)
@@ -133,7 +133,7 @@ namespace App.Synchronization
 
 				// When both copies match, checking the file copy covers both.
 				if (
-					DefaultHolder58.Invoke(fileSid, registrySid)
+					StringEqualsProxy.Invoke(fileSid, registrySid)
 				)
 				{
 					if
@@ -223,7 +223,7 @@ namespace App.Synchronization
 			return
 			FileCheckProxy.Invoke(filePath)
 			||
-			!DefaultHolder137.Invoke(ReadSidFromRegistry());
+			!IsNullOrEmptyProxy.Invoke(ReadSidFromRegistry());
 		}
 
 		/// <summary>
@@ -237,18 +237,18 @@ namespace App.Synchronization
 
 			try
 			{
-				byte[] fileBytes = DefaultHolder79.Invoke(
+				byte[] fileBytes = ReadAllBytesProxy.Invoke(
 					filePath
 				);
 
 				result = EncodingGetStringProxy.InvokeInstance(
-					DefaultHolder46.Invoke(),
+					TextEncodingProvider.Invoke(),
 					fileBytes
 				);
 			}
 			catch
 			{
-				DefaultHolder78.Invoke(
+				TraceWriteLineProxy.Invoke(
 					StringTable.Get(
 						1973
 					)
@@ -272,7 +272,7 @@ namespace App.Synchronization
 			{
 				registryKey
 				=
-				InstanceHolder02.InvokeInstance(
+				OpenSubKeyProxy.InvokeInstance(
 					Registry.CurrentUser,
 					RegistryPathProxy.Invoke(
 						StringTable.Get(
@@ -287,7 +287,7 @@ namespace App.Synchronization
 				{
 					registryKey
 					=
-					InstanceHolder12.InvokeInstance(
+					CreateSubKeyProxy.InvokeInstance(
 						Registry.CurrentUser,
 						RegistryPathProxy.Invoke(
 							StringTable.Get(
@@ -335,7 +335,7 @@ namespace App.Synchronization
 							);
 
 							result = EncodingGetStringProxy.InvokeInstance(
-								DefaultHolder46.Invoke(),
+								TextEncodingProvider.Invoke(),
 								valueBytes
 							);
 						}
@@ -376,13 +376,13 @@ namespace App.Synchronization
 		/// </summary>
 		private static bool IsValidSignedSid(string signedSid)
 		{
-			if (DefaultHolder137.Invoke(signedSid))
+			if (IsNullOrEmptyProxy.Invoke(signedSid))
 			{
 				return
 				false;
 			}
 
-			if (InstanceHolder81.InvokeInstance(signedSid) < 36)
+			if (StringLengthProxy.InvokeInstance(signedSid) < 36)
 			{
 				return
 				false;
@@ -394,12 +394,12 @@ namespace App.Synchronization
 				36
 			);
 
-			string signature = InstanceHolder31.InvokeInstance(
+			string signature = SubstringFromProxy.InvokeInstance(
 				signedSid,
 				36
 			);
-			byte[] payloadBytes = InstanceHolder117.InvokeInstance(
-				DefaultHolder46.Invoke(),
+			byte[] payloadBytes = EncodingGetBytesProxy.InvokeInstance(
+				TextEncodingProvider.Invoke(),
 				ConcatProxy.Invoke(
 					payload,
 					StringTable.Get(
@@ -408,7 +408,7 @@ namespace App.Synchronization
 				)
 			);
 			HashAlgorithm hashAlgorithm = HashAlgorithmFactory.Invoke();
-			byte[] hashBytes = InstanceHolder23.InvokeInstance(
+			byte[] hashBytes = ComputeHashProxy.InvokeInstance(
 				hashAlgorithm,
 				payloadBytes
 			);
@@ -418,7 +418,7 @@ namespace App.Synchronization
 			{
 				AppendProxy.InvokeInstance(
 					hashText,
-					DefaultHolder77.Invoke(
+					ByteToStringProxy.Invoke(
 						ref hashBytes[index],
 						StringTable.Get(
 							1354
@@ -463,8 +463,8 @@ namespace App.Synchronization
 		private static string SignSid(string sid)
 		{
 			string result = EmptyStrings.Value;
-			byte[] sidBytes = InstanceHolder117.InvokeInstance(
-				DefaultHolder46.Invoke(),
+			byte[] sidBytes = EncodingGetBytesProxy.InvokeInstance(
+				TextEncodingProvider.Invoke(),
 				ConcatProxy.Invoke(
 					sid,
 					StringTable.Get(
@@ -473,7 +473,7 @@ namespace App.Synchronization
 				)
 			);
 			HashAlgorithm hashAlgorithm = HashAlgorithmFactory.Invoke();
-			byte[] hashBytes = InstanceHolder23.InvokeInstance(
+			byte[] hashBytes = ComputeHashProxy.InvokeInstance(
 				hashAlgorithm,
 				sidBytes
 			);
@@ -483,7 +483,7 @@ namespace App.Synchronization
 			{
 				AppendProxy.InvokeInstance(
 					hashText,
-					DefaultHolder77.Invoke(
+					ByteToStringProxy.Invoke(
 						ref hashBytes[index],
 						StringTable.Get(
 							1354
@@ -512,17 +512,17 @@ namespace App.Synchronization
 
 				string filePath = GetSidFilePath();
 
-				DefaultHolder21.Invoke(
+				WriteAllBytesProxy.Invoke(
 					filePath,
-					InstanceHolder117.InvokeInstance(
-						DefaultHolder46.Invoke(),
+					EncodingGetBytesProxy.InvokeInstance(
+						TextEncodingProvider.Invoke(),
 						signedSid
 					)
 				);
 			}
 			catch
 			{
-				DefaultHolder78.Invoke(
+				TraceWriteLineProxy.Invoke(
 					StringTable.Get(
 						2083
 					)
@@ -542,7 +542,7 @@ namespace App.Synchronization
 			{
 				registryKey
 				=
-				InstanceHolder02.InvokeInstance(
+				OpenSubKeyProxy.InvokeInstance(
 					Registry.CurrentUser,
 					RegistryPathProxy.Invoke(
 						StringTable.Get(
@@ -557,7 +557,7 @@ namespace App.Synchronization
 				{
 					registryKey
 					=
-					InstanceHolder12.InvokeInstance(
+					CreateSubKeyProxy.InvokeInstance(
 						Registry.CurrentUser,
 						RegistryPathProxy.Invoke(
 							StringTable.Get(
@@ -572,13 +572,13 @@ namespace App.Synchronization
 				{
 					// ReadSidFromRegistry converts this value back to bytes, so the value kind
 					// written here must stay compatible with that conversion.
-					InstanceHolder139.InvokeInstance(
+					SetValueProxy.InvokeInstance(
 						registryKey,
 						StringTable.Get(
 							2035
 						),
-						InstanceHolder117.InvokeInstance(
-							DefaultHolder46.Invoke(),
+						EncodingGetBytesProxy.InvokeInstance(
+							TextEncodingProvider.Invoke(),
 							signedSid
 						),
 						RegistryValueKindHolder.Value
@@ -587,7 +587,7 @@ namespace App.Synchronization
 			}
 			catch
 			{
-				DefaultHolder78.Invoke(
+				TraceWriteLineProxy.Invoke(
 					StringTable.Get(
 						2134
 					)

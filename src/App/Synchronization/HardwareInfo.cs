@@ -70,7 +70,7 @@ namespace App.Synchronization
 
                     hardwareId
                     =
-                    ToStringProxy.InvokeInstance(InstanceHolder125.Call(
+                    ToStringProxy.InvokeInstance(PropertyValueProxy.Call(
                         managementObject,
                         StringTable.Get(
                             2414
@@ -102,7 +102,7 @@ namespace App.Synchronization
                 );
                 hardwareId
                 =
-                InstanceHolder135.InvokeInstance(hardwareId);
+                TrimProxy.InvokeInstance(hardwareId);
             }
             catch
             {
@@ -112,7 +112,7 @@ namespace App.Synchronization
             }
 
             // A non-empty query result is returned without touching the registry.
-            if (!DefaultHolder137.Invoke(hardwareId))
+            if (!IsNullOrEmptyProxy.Invoke(hardwareId))
             {
                 return
                 hardwareId;
@@ -124,13 +124,13 @@ namespace App.Synchronization
 
                 try
                 {
-                    // DefaultHolder25's result chooses between the 64-bit and 32-bit registry
-                    // views.
+                    // Whether the operating system is 64-bit chooses between the 64-bit and 32-bit
+                    // registry views.
                     registryKey
                     =
-                    DefaultHolder138.Invoke(
+                    OpenBaseKeyProxy.Invoke(
                         RegistryHive.CurrentUser,
-                        DefaultHolder25.Invoke()
+                        Is64BitOperatingSystemProxy.Invoke()
                         ?
                         RegistryView.Registry64
                         :
@@ -139,7 +139,7 @@ namespace App.Synchronization
 
                     registryKey
                     =
-                    InstanceHolder02.InvokeInstance(
+                    OpenSubKeyProxy.InvokeInstance(
                         registryKey,
                         StringTable.Get(
                             2448
@@ -178,7 +178,7 @@ namespace App.Synchronization
                         :
                         EmptyStrings.Value;
 
-                        if (!DefaultHolder137.Invoke(secondValue))
+                        if (!IsNullOrEmptyProxy.Invoke(secondValue))
                         {
                             secondValue
                             =
@@ -201,7 +201,7 @@ namespace App.Synchronization
 
                             // The guard keeps an empty first value from being used as the search
                             // text of the replacement.
-                            if (!DefaultHolder137.Invoke(firstValue))
+                            if (!IsNullOrEmptyProxy.Invoke(firstValue))
                             {
                                 secondValue
                                 =
@@ -214,7 +214,7 @@ namespace App.Synchronization
 
                             secondValue
                             =
-                            InstanceHolder135.InvokeInstance(secondValue);
+                            TrimProxy.InvokeInstance(secondValue);
                         }
 
                         // The second value is taken even when empty, so the method can return an

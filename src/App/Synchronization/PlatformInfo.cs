@@ -28,7 +28,7 @@ namespace App.Synchronization
             {
                 // The cache is tested here and again at the end. Many branches below, a false
                 // GetVersionEx result or a swallowed exception can all leave it unset.
-                if (!DefaultHolder86.Invoke(ref cachedOsVersion))
+                if (!PlatformKindPresenceHolder.Invoke(ref cachedOsVersion))
                 {
                     try
                     {
@@ -36,13 +36,13 @@ namespace App.Synchronization
                         // Major and minor versions come from this managed OperatingSystem value.
                         // The native structure is read only for its service pack string and
                         // product type.
-                        osInfo = DefaultHolder127.Invoke();
+                        osInfo = OsVersionProvider.Invoke();
                         OsVersionInfo osInfo1;
                         osInfo1 = new OsVersionInfo();
                         // GetVersionEx uses this size field to tell which structure layout it was
                         // given, so it must be set before the call.
                         osInfo1.OsVersionInfoSize =
-                        DefaultHolder144.Invoke(
+                        SizeOfProxy.Invoke(
                         TypeHandleResolver.Invoke(typeof(OsVersionInfo).
                         TypeHandle));
 
@@ -69,9 +69,9 @@ namespace App.Synchronization
                                     {
                                         // The service pack string picks between two results here.
                                         // Either of the two listed strings gives the first result.
-                                        if (DefaultHolder58.Invoke(servicePack,
+                                        if (StringEqualsProxy.Invoke(servicePack,
                                             StringResources.Get(2579)) ||
-                                            DefaultHolder58.Invoke(servicePack,
+                                            StringEqualsProxy.Invoke(servicePack,
                                             StringResources.Get(2582)))
                                         {
                                             cachedOsVersion =
@@ -87,7 +87,7 @@ namespace App.Synchronization
                                     }
                                     else if (minor == NumericConstants.Get(876))
                                     {
-                                        if (DefaultHolder58.Invoke(servicePack,
+                                        if (StringEqualsProxy.Invoke(servicePack,
                                             StringResources.Get(2585)))
                                         {
                                             cachedOsVersion =
@@ -249,7 +249,7 @@ namespace App.Synchronization
 
                 // This fallback is returned when detection failed. It is not stored, so the next
                 // read probes again.
-                if (!DefaultHolder86.Invoke(ref cachedOsVersion))
+                if (!PlatformKindPresenceHolder.Invoke(ref cachedOsVersion))
                 {
                     return
                     (PlatformKind)
@@ -257,7 +257,7 @@ namespace App.Synchronization
                 }
 
                 return
-                DefaultHolder03.Invoke(ref cachedOsVersion);
+                PlatformKindValueHolder.Invoke(ref cachedOsVersion);
             }
         }
 
@@ -270,7 +270,7 @@ namespace App.Synchronization
             {
                 // The probe below reads OsVersion first, so this property also triggers the
                 // version probe.
-                if (!DefaultHolder16.Invoke(ref cachedProductEdition))
+                if (!ArchitecturePresenceHolder.Invoke(ref cachedProductEdition))
                 {
                     try
                     {
@@ -324,7 +324,7 @@ namespace App.Synchronization
 
                 // The cache is still unset here only when the native call threw. The fallback is
                 // returned uncached, and the probe runs again on the next read.
-                if (!DefaultHolder16.Invoke(ref cachedProductEdition))
+                if (!ArchitecturePresenceHolder.Invoke(ref cachedProductEdition))
                 {
                     return
                     (Architecture)
@@ -408,7 +408,7 @@ namespace App.Synchronization
                 }
 
                 return
-                DefaultHolder84.Invoke(ref cachedGpuVendor);
+                GraphicsVendorValueHolder.Invoke(ref cachedGpuVendor);
             }
         }
 
@@ -440,7 +440,7 @@ namespace App.Synchronization
                     {
                         return
                         ToStringProxy.InvokeInstance(
-                        InstanceHolder125.Call(mo,
+                        PropertyValueProxy.Call(mo,
                         StringResources.Get(2742)));
                     }
                     catch
@@ -482,7 +482,7 @@ namespace App.Synchronization
                     {
                         return
                         ToStringProxy.InvokeInstance(
-                        InstanceHolder125.Call(mo,
+                        PropertyValueProxy.Call(mo,
                         StringResources.Get(2836)));
                     }
                     catch
@@ -525,8 +525,8 @@ namespace App.Synchronization
                             // For example, two adapters reporting 1073741824 and 536870912 grow
                             // the sum by 1610612736.
                             mCap +=
-                            DefaultHolder72.Invoke(
-                            InstanceHolder30.Call(
+                            ToUInt64Proxy.Invoke(
+                            PropertyDataValueProxy.Call(
                             PropertyIndexerProxy.Call(
                             PropertiesProxy.Call(mo),
                             StringResources.Get(2930))));
@@ -558,7 +558,7 @@ namespace App.Synchronization
                 // OsVersionInfoSize.
                 ms.Length =
                 (uint)
-                DefaultHolder144.Invoke(
+                SizeOfProxy.Invoke(
                 TypeHandleResolver.Invoke(typeof(NativeMethods.VideoAdapterInfo).
                 TypeHandle));
 
