@@ -76,7 +76,7 @@ namespace App.Synchronization
 		{
 			string directoryPath = PathCombineProxy.Invoke(
 				SpecialFolderPaths.Invoke(Environment.SpecialFolder.CommonApplicationData),
-				DefaultHolder70.Invoke(
+				PathCombineProxy.Invoke(
 					companyName,
 					productName,
 					StringTable.Get(
