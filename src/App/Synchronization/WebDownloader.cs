@@ -42,7 +42,7 @@ namespace App.Synchronization
 			// The default user agent is copied when the instance is built, so changing
 			// DefaultUserAgent later does not affect instances that already exist.
 			this.UserAgent = WebDownloader.DefaultUserAgent;
-			this.Headers = new c20ab640e3fc05f1d70ea1100d8387fbd("").c9cf823706f2538e9b8489f169eb49205;
+			this.Headers = new RequestHeaders("").Headers;
 		}
 
 		/// <summary>
