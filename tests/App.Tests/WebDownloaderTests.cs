@@ -103,7 +103,7 @@ namespace App.Tests
         {
             var downloader = new WebDownloader { BufferSize = 1024 };
             bool finished = false;
-            downloader.ProgressChanged += (sender, e) => downloader.ResetState();
+            downloader.ProgressChanged += (sender, e) => downloader.Cancel();
             downloader.Finished += (sender, e) => finished = true;
             var target = new MemoryStream();
 
@@ -171,10 +171,10 @@ namespace App.Tests
         [Fact]
         public void Base64UrlEncodeEscapesSpacesAndUnsafeBytesOnly()
         {
-            Assert.Equal("a+b%c3", WebDownloader.Base64UrlEncode(new byte[] { (byte)'a', (byte)' ', (byte)'b', 0xC3 }));
-            Assert.Equal("a+b%c3%a9", WebDownloader.Base64UrlEncode("a b\u00e9"));
-            Assert.Equal("Safe-text_1.(ok)!*", WebDownloader.Base64UrlEncode("Safe-text_1.(ok)!*"));
-            Assert.Null(WebDownloader.Base64UrlEncode((string)null));
+            Assert.Equal("a+b%c3", WebDownloader.UrlEncode(new byte[] { (byte)'a', (byte)' ', (byte)'b', 0xC3 }));
+            Assert.Equal("a+b%c3%a9", WebDownloader.UrlEncode("a b\u00e9"));
+            Assert.Equal("Safe-text_1.(ok)!*", WebDownloader.UrlEncode("Safe-text_1.(ok)!*"));
+            Assert.Null(WebDownloader.UrlEncode((string)null));
         }
     }
 }

@@ -206,7 +206,7 @@ namespace App.Synchronization
 			}
 		}
 
-		public void ResetState()
+		public void Cancel()
 		{
 			this.isCancelled = true;
 			this.pauseGate.IsOpen = false;
@@ -590,7 +590,7 @@ namespace App.Synchronization
 			return result;
 		}
 
-		public static string Base64UrlEncode(string text)
+		public static string UrlEncode(string text)
 		{
 			if (text == null)
 			{
@@ -600,7 +600,7 @@ namespace App.Synchronization
 			return Encoding.ASCII.GetString(WebDownloader.UrlEncodeBytes(bytes, 0, bytes.Length, false));
 		}
 
-		public static string Base64UrlEncode(byte[] bytes)
+		public static string UrlEncode(byte[] bytes)
 		{
 			if (bytes == null)
 			{
