@@ -39,7 +39,7 @@ namespace App.Tests
             };
 
             Assert.False(scope.Wait(100));
-            Assert.True(scope.IsRuning);
+            Assert.True(scope.IsRunning);
 
             scope.Complete();
             scope.Complete();
@@ -49,7 +49,7 @@ namespace App.Tests
             Thread.Sleep(200);
             Assert.Equal(1, raised);
             Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, handlerThread);
-            Assert.False(scope.IsRuning);
+            Assert.False(scope.IsRunning);
             Assert.True(scope.Wait(0));
         }
     }

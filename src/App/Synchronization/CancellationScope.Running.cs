@@ -5,7 +5,7 @@ namespace App.Synchronization
         /// <summary>
         /// True while the scope is not completed.
         /// </summary>
-        public bool IsRuning
+        public bool IsRunning
         {
             get { return !IsCompleted; }
         }

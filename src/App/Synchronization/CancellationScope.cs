@@ -27,7 +27,7 @@ namespace App.Synchronization
         /// <summary>
         /// 完成的同步信号量
         /// </summary>
-        private ManualResetEvent m_IsRunningEvent;
+        private ManualResetEvent m_CompletedEvent;
         /// <summary>
         /// 是否已完成
         /// </summary>
@@ -39,7 +39,7 @@ namespace App.Synchronization
         /// <summary>
         /// 完成分发事件
         /// </summary>
-        private Action<CancellationScope> m_TaskActionHandler;
+        private Action<CancellationScope> m_CompletedHandler;
         /// <summary>
         /// 构造函数
         /// </summary>
@@ -48,7 +48,7 @@ namespace App.Synchronization
             m_SyncObj = new Object();
             // m_IsCompleted is still false here, so the event starts unsignalled and every Wait
             // blocks until Complete sets it.
-            m_IsRunningEvent = new ManualResetEvent(m_IsCompleted);
+            m_CompletedEvent = new ManualResetEvent(m_IsCompleted);
             m_SubTasks = new List<CancellationScope>();
         }
         /// <summary>
@@ -112,10 +112,10 @@ namespace App.Synchronization
                 if (!m_IsCompleted)
                 {
                     m_IsCompleted = true;
-                    m_IsRunningEvent.Set();
+                    m_CompletedEvent.Set();
                     // Handlers run on their own thread. If a handler reads IsCompleted, it waits
                     // for this lock to be released rather than deadlocking.
-                    RunningTask();
+                    DispatchCompleted();
                 }
             }
             finally
@@ -129,7 +129,7 @@ namespace App.Synchronization
         /// </summary>
         public void Wait()
         {
-            bool bResult = m_IsRunningEvent.WaitOne();
+            m_CompletedEvent.WaitOne();
         }
         /// <summary>
         /// Wait
@@ -137,14 +137,14 @@ namespace App.Synchronization
         public bool Wait(int msTimeOut)
         {
             // Returns false on timeout. -1 waits forever and 0 only tests the state.
-            return m_IsRunningEvent.WaitOne(msTimeOut, false);
+            return m_CompletedEvent.WaitOne(msTimeOut, false);
         }
         /// <summary>
         /// Wait
         /// </summary>
         public bool Wait(TimeSpan transTimeout)
         {
-            return m_IsRunningEvent.WaitOne(transTimeout, false);
+            return m_CompletedEvent.WaitOne(transTimeout, false);
         }
         /// <summary>
         /// 添加子任务
@@ -155,14 +155,14 @@ namespace App.Synchronization
             try
             {
                 System.Threading.Monitor.Enter(m_SyncObj, ref bLock);
-                CancellationScope newConsoleTask = new CancellationScope();
+                CancellationScope child = new CancellationScope();
                 // This replaces the child's own lock with the parent's, so one monitor guards the
                 // whole tree.
-                newConsoleTask.m_SyncObj = m_SyncObj;
+                child.m_SyncObj = m_SyncObj;
                 // A child created after Cancel starts out already cancelled.
-                newConsoleTask.m_IsCancelled = m_IsCancelled;
-                m_SubTasks.Add(newConsoleTask);
-                return newConsoleTask;
+                child.m_IsCancelled = m_IsCancelled;
+                m_SubTasks.Add(child);
+                return child;
             }
             finally
             {
@@ -178,7 +178,7 @@ namespace App.Synchronization
             add
             {
                 // Handle races with the interlocked operation
-                Action<CancellationScope> current = m_TaskActionHandler;
+                Action<CancellationScope> current = m_CompletedHandler;
                 Action<CancellationScope> assumed;
                 do
                 {
@@ -187,13 +187,13 @@ namespace App.Synchronization
                     assumed = current;
                     Action<CancellationScope> newValue = (Action<CancellationScope>)Delegate.Combine(assumed, value);
                     current = System.Threading.Interlocked.CompareExchange(
-                        ref m_TaskActionHandler, newValue, assumed);
+                        ref m_CompletedHandler, newValue, assumed);
                 } while (current != assumed);
             }
             remove
             {
                 // Handle races with the interlocked operation
-                Action<CancellationScope> current = m_TaskActionHandler;
+                Action<CancellationScope> current = m_CompletedHandler;
                 Action<CancellationScope> assumed;
                 do
                 {
@@ -202,27 +202,27 @@ namespace App.Synchronization
                     // delegate comes back and the exchange still succeeds.
                     Action<CancellationScope> newValue = (Action<CancellationScope>)Delegate.Remove(assumed, value);
                     current = System.Threading.Interlocked.CompareExchange(
-                        ref m_TaskActionHandler, newValue, assumed);
+                        ref m_CompletedHandler, newValue, assumed);
                 } while (current != assumed);
             }
         }
         /// <summary>
         /// 分发完成事件
         /// </summary>
-        private void OnRunningTaskAction()
+        private void OnCompleted()
         {
             // A local copy keeps a concurrent removal of the last handler from causing a null
             // call.
-            Action<CancellationScope> handle = m_TaskActionHandler;
+            Action<CancellationScope> handle = m_CompletedHandler;
             if (handle != null)
                 handle(this);
         }
         /// <summary>
         /// 在新线程中分发完成事件
         /// </summary>
-        private void RunningTask()
+        private void DispatchCompleted()
         {
-            Thread newThread = new Thread(new ThreadStart(this.OnRunningTaskAction));
+            Thread newThread = new Thread(new ThreadStart(this.OnCompleted));
             // A foreground thread keeps the process alive until the handlers return.
             newThread.IsBackground = false;
             newThread.Start();
@@ -234,7 +234,7 @@ namespace App.Synchronization
         /// <returns></returns>
         private static bool RemovedIfNot(CancellationScope obj)
         {
-            return obj.IsRuning;
+            return obj.IsRunning;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace App.Synchronization
         /// <summary>
         /// 暂停等待者的事件
         /// </summary>
-        private ManualResetEvent m_PahuseEvent;
+        private ManualResetEvent m_PauseEvent;
         /// <summary>
         /// 构造函数，初始化数据
         /// </summary>
@@ -25,7 +25,7 @@ namespace App.Synchronization
             m_SyncObj = new Object();
             // m_IsOpen is false here, so the event starts signalled and waiters pass straight
             // through.
-            m_PahuseEvent = new ManualResetEvent(!m_IsOpen);
+            m_PauseEvent = new ManualResetEvent(!m_IsOpen);
         }
         /// <summary>
         /// 记录是否开启同步变量
@@ -60,9 +60,9 @@ namespace App.Synchronization
                     // The event is inverted against the flag. An open gate resets it to hold
                     // waiters, and a closed gate sets it to release them.
                     if (m_IsOpen)
-                        m_PahuseEvent.Reset();
+                        m_PauseEvent.Reset();
                     else
-                        m_PahuseEvent.Set();
+                        m_PauseEvent.Set();
                 }
                 finally
                 {
@@ -77,7 +77,7 @@ namespace App.Synchronization
         /// </summary>
         public void Wait()
         {
-            bool bResult = m_PahuseEvent.WaitOne();
+            m_PauseEvent.WaitOne();
         }
         /// <summary>
         /// Wait
@@ -86,14 +86,14 @@ namespace App.Synchronization
         {
             // Returns true at once while the gate is closed, and false if it stays open past the
             // timeout.
-            return m_PahuseEvent.WaitOne(msTimeOut, false);
+            return m_PauseEvent.WaitOne(msTimeOut, false);
         }
         /// <summary>
         /// Wait
         /// </summary>
         public bool Wait(TimeSpan transTimeout)
         {
-            return m_PahuseEvent.WaitOne(transTimeout, false);
+            return m_PauseEvent.WaitOne(transTimeout, false);
         }
         /// <summary>
         /// 如果闸门开启则等待
