@@ -13,7 +13,7 @@ namespace Example
         {
             Console.WriteLine("DeviceSid: " + DeviceIdentifier.DeviceSid);
             Console.WriteLine("Platform label: " + HardwareInfo.GetPlatformLabel(PlatformInfo.OsVersion));
-            Console.WriteLine("Product edition: " + PlatformInfo.ProductEdition);
+            Console.WriteLine("OS architecture: " + PlatformInfo.OsArchitecture);
             Console.WriteLine("GPU vendor: " + PlatformInfo.GpuVendor + " (known: " + PlatformInfo.IsGpuVendorKnown + ")");
             Console.WriteLine("Adapter description: " + PlatformInfo.GetAdapterDescription());
             Console.WriteLine("Adapter driver version: " + PlatformInfo.GetAdapterDriverVersion());

@@ -146,10 +146,10 @@ namespace App.Tests
         }
 
         [Fact]
-        public void VersionAndEditionGiveTheirFallbacksWithoutKernel32()
+        public void VersionAndArchitectureGiveTheirFallbacksWithoutKernel32()
         {
             Assert.Equal((PlatformKind)NumericConstants.Get(980), PlatformInfo.OsVersion);
-            Assert.Equal((Architecture)NumericConstants.Get(1012), PlatformInfo.ProductEdition);
+            Assert.Equal((Architecture)NumericConstants.Get(1012), PlatformInfo.OsArchitecture);
         }
     }
 }

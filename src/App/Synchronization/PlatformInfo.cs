@@ -16,7 +16,7 @@ namespace App.Synchronization
         /// records a failure.
         /// </summary>
         private static PlatformKind? cachedOsVersion;
-        private static Architecture? cachedProductEdition;
+        private static Architecture? cachedOsArchitecture;
         private static GraphicsVendor? cachedGpuVendor;
 
         /// <summary>
@@ -37,16 +37,16 @@ namespace App.Synchronization
                         // The native structure is read only for its service pack string and
                         // product type.
                         osInfo = OsVersionProvider.Invoke();
-                        OsVersionInfo osInfo1;
-                        osInfo1 = new OsVersionInfo();
+                        OsVersionInfo versionInfo;
+                        versionInfo = new OsVersionInfo();
                         // GetVersionEx uses this size field to tell which structure layout it was
                         // given, so it must be set before the call.
-                        osInfo1.OsVersionInfoSize =
+                        versionInfo.OsVersionInfoSize =
                         SizeOfProxy.Invoke(
                         TypeHandleResolver.Invoke(typeof(OsVersionInfo).
                         TypeHandle));
 
-                        if (GetVersionEx(ref osInfo1))
+                        if (GetVersionEx(ref versionInfo))
                         {
                             var major = VersionMajorAccessor.Call(OsVersionAccessor.Call(osInfo));
                             var minor = VersionMinorAccessor.Call(OsVersionAccessor.Call(osInfo));
@@ -64,7 +64,7 @@ namespace App.Synchronization
                                         break;
                                     }
 
-                                    var servicePack = osInfo1.ServicePackVersion;
+                                    var servicePack = versionInfo.ServicePackVersion;
                                     if (minor == NumericConstants.Get(872))
                                     {
                                         // The service pack string picks between two results here.
@@ -110,7 +110,7 @@ namespace App.Synchronization
                                     break;
 
                                 case 1:
-                                    var productType = osInfo1.ProductType;
+                                    var productType = versionInfo.ProductType;
                                     // Major versions are offset from a base in the same way. A
                                     // major version past the last case yields no result.
                                     switch (major - NumericConstants.Get(904))
@@ -264,13 +264,13 @@ namespace App.Synchronization
         /// <summary>
         /// 操作系统位数（32｜64）
         /// </summary>
-        public static Architecture ProductEdition
+        public static Architecture OsArchitecture
         {
             get
             {
                 // The probe below reads OsVersion first, so this property also triggers the
                 // version probe.
-                if (!ArchitecturePresenceHolder.Invoke(ref cachedProductEdition))
+                if (!ArchitecturePresenceHolder.Invoke(ref cachedOsArchitecture))
                 {
                     try
                     {
@@ -291,13 +291,13 @@ namespace App.Synchronization
                         }
 
                         ushort architecture = systemInfo.ProcessorArchitecture;
-                        // One architecture code maps to one edition and two codes share another.
+                        // One architecture code maps to one value and two codes share another.
                         // Every other code, including unknown ones, maps to a third value, so a
                         // call that returns always sets the cache.
                         if (architecture ==
                             NumericConstants.Get(988))
                         {
-                            cachedProductEdition =
+                            cachedOsArchitecture =
                             (Architecture)
                             NumericConstants.Get(1004);
                         }
@@ -306,13 +306,13 @@ namespace App.Synchronization
                             || architecture ==
                             NumericConstants.Get(996))
                         {
-                            cachedProductEdition =
+                            cachedOsArchitecture =
                             (Architecture)
                             NumericConstants.Get(1000);
                         }
                         else
                         {
-                            cachedProductEdition =
+                            cachedOsArchitecture =
                             (Architecture)
                             NumericConstants.Get(1008);
                         }
@@ -324,7 +324,7 @@ namespace App.Synchronization
 
                 // The cache is still unset here only when the native call threw. The fallback is
                 // returned uncached, and the probe runs again on the next read.
-                if (!ArchitecturePresenceHolder.Invoke(ref cachedProductEdition))
+                if (!ArchitecturePresenceHolder.Invoke(ref cachedOsArchitecture))
                 {
                     return
                     (Architecture)
@@ -332,7 +332,7 @@ namespace App.Synchronization
                 }
 
                 return
-                ArchitectureValueHolder.Invoke(ref cachedProductEdition);
+                ArchitectureValueHolder.Invoke(ref cachedOsArchitecture);
             }
         }
 
@@ -348,35 +348,35 @@ namespace App.Synchronization
                     {
                         // Only the first adapter the query returns is considered, so on
                         // multi-adapter machines the vendor reflects that one.
-                        var gid = GetAdapterDescription();
-                        if (gid != null)
+                        var description = GetAdapterDescription();
+                        if (description != null)
                         {
                             // Matching runs on the normalized text, not the raw description.
-                            gid = StringNormalizeProxy.Call(gid);
+                            description = StringNormalizeProxy.Call(description);
                             // Tests run in order and the first match wins. A description matching
                             // more than one pattern takes the earlier vendor.
-                            if (StringMatchProxy.Call(gid,
+                            if (StringMatchProxy.Call(description,
                             StringResources.Get(2588)))
                             {
                                 cachedGpuVendor =
                                 (GraphicsVendor)
                                 NumericConstants.Get(1016);
                             }
-                            else if (StringMatchProxy.Call(gid,
+                            else if (StringMatchProxy.Call(description,
                             StringResources.Get(2607)))
                             {
                                 cachedGpuVendor =
                                 (GraphicsVendor)
                                 NumericConstants.Get(1020);
                             }
-                            else if (StringMatchProxy.Call(gid,
+                            else if (StringMatchProxy.Call(description,
                             StringResources.Get(2628)))
                             {
                                 cachedGpuVendor =
                                 (GraphicsVendor)
                                 NumericConstants.Get(1024);
                             }
-                            else if (StringMatchProxy.Call(gid,
+                            else if (StringMatchProxy.Call(description,
                             StringResources.Get(2641)))
                             {
                                 cachedGpuVendor =
@@ -553,16 +553,16 @@ namespace App.Synchronization
             if ((long)mCap ==
             NumericConstants.Get(1052))
             {
-                var ms = new NativeMethods.VideoAdapterInfo();
+                var ms = new NativeMethods.MemoryStatus();
                 // Length is filled with the structure's size before the call, as with
                 // OsVersionInfoSize.
                 ms.Length =
                 (uint)
                 SizeOfProxy.Invoke(
-                TypeHandleResolver.Invoke(typeof(NativeMethods.VideoAdapterInfo).
+                TypeHandleResolver.Invoke(typeof(NativeMethods.MemoryStatus).
                 TypeHandle));
 
-                if (NativeMethods.GetVideoAdapterInfo(ref ms))
+                if (NativeMethods.GlobalMemoryStatusEx(ref ms))
                 {
                     return ms.TotalMemory;
                 }
