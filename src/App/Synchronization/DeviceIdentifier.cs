@@ -92,7 +92,7 @@ namespace App.Synchronization
 			{
 				try
 				{
-					var directory = CreateDirectoryProxy.Invoke(directoryPath);
+					CreateDirectoryProxy.Invoke(directoryPath);
 				}
 				catch
 				{
@@ -104,14 +104,12 @@ namespace App.Synchronization
 				}
 			}
 
-			string filePath = PathCombineProxy.Invoke(
+			return PathCombineProxy.Invoke(
 				directoryPath,
 				StringTable.Get(
 					1956
 				)
 			);
-
-			return filePath;
 		}
 
 		/// <summary>
@@ -462,7 +460,6 @@ namespace App.Synchronization
 		/// </summary>
 		private static string SignSid(string sid)
 		{
-			string result = EmptyStrings.Value;
 			byte[] sidBytes = EncodingGetBytesProxy.InvokeInstance(
 				TextEncodingProvider.Invoke(),
 				ConcatProxy.Invoke(
@@ -492,14 +489,12 @@ namespace App.Synchronization
 				);
 			}
 
-			result = ConcatProxy.Invoke(
+			return ConcatProxy.Invoke(
 				sid,
 				ToStringProxy.InvokeInstance(
 					hashText
 				)
 			);
-
-			return result;
 		}
 
 		private static void WriteSidToFile(string sid)

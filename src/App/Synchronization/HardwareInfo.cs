@@ -15,8 +15,7 @@ namespace App.Synchronization
         /// </summary>
         internal static string GetPlatformLabel(PlatformKind platformKind)
         {
-            PlatformKind kind = platformKind;
-            switch (kind)
+            switch (platformKind)
             {
                 case PlatformKind.Unknown:
                     return StringTable.Get(2195);
